@@ -70,7 +70,7 @@ namespace xentry2.dao {
                     ret.CostEstimateFlagSpecified = true;
                 }
                 if (!reader.IsDBNull(4)) {
-                    ret.CourtesyMobilityNote = reader.GetString(4).Trim();
+                    ret.CostEstimateNote = reader.GetString(4).Trim();
                 }
                 if (!reader.IsDBNull(5)) {
                     ret.CourtesyMobilityFlag = reader.GetString(5).Trim().Equals("S");
@@ -153,7 +153,7 @@ namespace xentry2.dao {
                     ret.CostEstimateFlagSpecified = true;
                 }
                 if (!reader.IsDBNull(4)) {
-                    ret.CourtesyMobilityNote = reader.GetString(4).Trim();
+                    ret.CostEstimateNote = reader.GetString(4).Trim();
                 }
                 if (!reader.IsDBNull(5)) {
                     ret.CourtesyMobilityFlag = reader.GetString(5).Trim().Equals("S");
@@ -236,7 +236,7 @@ namespace xentry2.dao {
                     ret.CostEstimateFlagSpecified = true;
                 }
                 if (!reader.IsDBNull(4)) {
-                    ret.CourtesyMobilityNote = reader.GetString(4).Trim();
+                    ret.CostEstimateNote = reader.GetString(4).Trim();
                 }
                 if (!reader.IsDBNull(5)) {
                     ret.CourtesyMobilityFlag = reader.GetString(5).Trim().Equals("S");
