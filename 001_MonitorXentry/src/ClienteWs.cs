@@ -59,7 +59,7 @@ namespace MonitorXentry
                         mensagem = InitJob.GeraMensagem(tarefa, form.Parametros.Usuario, form.Parametros.UsuarioDms, form.VersaoDms, filaBanco, filaMonitor, log);
                         mensagemSoap = SyncDataRequest.GeraSoap(mensagem, form.Parametros.Usuario, form.Parametros.Senha, operacao, form.Parametros.ServiceType, log);
                         break;
-                    case Operacao.TRANSF_JOB_TO_ASM:
+                    case Operacao.TRANSFER_JOBTOASM:
                         operacao = "TransferJobToAsm";
                         mensagem = TransferJobToAsm.GeraMensagem(tarefa, form.Parametros.Usuario, form.Parametros.UsuarioDms, form.VersaoDms, filaBanco, filaMonitor, log);
                         mensagemSoap = SyncDataRequest.GeraSoap(mensagem, form.Parametros.Usuario, form.Parametros.Senha, operacao, form.Parametros.ServiceType, log);
@@ -209,7 +209,7 @@ namespace MonitorXentry
                     if (emsgcorr01.Length > 250) emsgcorr01 = emsgcorr01.Substring(0, 250);
 
                     // atualiza status tarefa
-                    tarefa.Situacao = Situacao.ERRO;
+                    tarefa.Situacao = Situacao.PROCESSADO_ERRO;
                     // MessageTextDms is cleared here and then set to the correction hint, which
                     // stays empty unless a known fault was matched.
                     tarefa.MessageIdDms = -1;
@@ -235,7 +235,7 @@ namespace MonitorXentry
                 }
                 else // GOOD RETURN FIM XENTRY
                 {
-                    tarefa.Situacao = Situacao.OK;
+                    tarefa.Situacao = Situacao.PROCESSADO_SUCESSO;
                     tarefa.MessageIdDms = -1;
                     tarefa.MessageTextDms = null;
                     tarefa.MessageId = Resposta.MessageId;
@@ -287,7 +287,7 @@ namespace MonitorXentry
                 // written to the log.
                 if (msg.Length > 250) msg = msg.Substring(0, 250);
 
-                tarefa.Situacao = Situacao.ERRO;
+                tarefa.Situacao = Situacao.PROCESSADO_ERRO;
                 tarefa.MessageIdDms = -1;
                 tarefa.MessageTextDms = null;
                 // MessageId 1 marks a local exception, as opposed to an id returned by the

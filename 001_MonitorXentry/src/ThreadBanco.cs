@@ -115,9 +115,6 @@ namespace MonitorXentry
                                 List<Tarefa> tarefas =
                                     TarefaDAO.ListaHistorico(filialH, empresaH, homologacao);
 
-                                // This replaces the prepared response, so the Status set to true
-                                // earlier is not carried over.
-                                resposta = new RespostaFila();
                                 resposta.Dados = tarefas;
 
                                 break;
@@ -143,7 +140,7 @@ namespace MonitorXentry
 
                                 // The task is created only after the price data is committed, with
                                 // the request id from Extra and status "D".
-                                TarefaDAO.Nova(Operacao.GetPricesByDms, "D", requestId, dados.OrderId, filialH, empresaH);
+                                TarefaDAO.Nova(Operacao.GET_PRICES, "D", requestId, dados.OrderId, filialH, empresaH);
 
                                 break;
                             }
@@ -176,7 +173,7 @@ namespace MonitorXentry
                                 trans.Commit();
                                 trans = null;
 
-                                TarefaDAO.Nova(Operacao.TransferJobToDms, "D", requestId, dados.Job.Order.OrderId, filialH, empresaH);
+                                TarefaDAO.Nova(Operacao.TRANSFER_JOBTODMS, "D", requestId, dados.Job.Order.OrderId, filialH, empresaH);
 
                                 break;
                             }
@@ -186,7 +183,7 @@ namespace MonitorXentry
                                 string requestId = (string)requisicao.Extra;
                                 // No order is linked to a settings task, so null goes in its
                                 // place.
-                                TarefaDAO.Nova(Operacao.GetDmsSettings, "D", requestId, null, filialH, empresaH);
+                                TarefaDAO.Nova(Operacao.GET_DMSSETTINGS, "D", requestId, null, filialH, empresaH);
 
                                 break;
                             }
@@ -287,26 +284,26 @@ namespace MonitorXentry
                                 String status = "D";
 
                                 // Maps the task state to the one-letter status code stored in the
-                                // database, e.g. Enviado becomes "I".
+                                // database, e.g. PENDENTE_INTEGRADOR becomes "I".
                                 switch (tarefa.Situacao)
                                 {
-                                    case Situacao.Aguardando:
+                                    case Situacao.PENDENTE_DMS:
                                         status = "D";
                                         break;
 
-                                    case Situacao.Enviado:
+                                    case Situacao.PENDENTE_INTEGRADOR:
                                         status = "I";
                                         break;
 
-                                    case Situacao.Executado:
+                                    case Situacao.PROCESSADO_ERRO:
                                         status = "E";
                                         break;
 
-                                    case Situacao.Processado:
+                                    case Situacao.PROCESSANDO:
                                         status = "P";
                                         break;
 
-                                    case Situacao.Sucesso:
+                                    case Situacao.PROCESSADO_SUCESSO:
                                         status = "S";
                                         break;
                                 }
@@ -325,7 +322,7 @@ namespace MonitorXentry
                                 // unchanged.
                                 int exitId=-1;
                                 string exitMsg="";
-                                int ter = TarefaDAO.AguardaTarefa(requestId, filialH, empresaH, out exitId, out exitMsg, log);
+                                int ter = TarefaDAO.AguardaTarefa(requestId, filialH, empresaH, ref exitId, ref exitMsg, log);
 
                                 // Sent as one colon-joined string, e.g. "1:-1:" for ter 1 with no
                                 // exit id. A message holding ':' cannot be told apart when split.
@@ -339,6 +336,12 @@ namespace MonitorXentry
                             {
                                 DateTime dataUlt = TarefaDAO.UltimaAlteracao(filialH, empresaH, log);
                                 resposta.Dados = dataUlt;
+                                break;
+                            }
+
+                        case "ListaPendentes":
+                            {
+                                resposta.Dados = TarefaDAO.ListaPendentes(BancoDados.Conexao, Int32.Parse(filialH), empresaH, homologacao);
                                 break;
                             }
 
