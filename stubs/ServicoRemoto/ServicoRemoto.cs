@@ -60,7 +60,7 @@ namespace ServicoRemoto
                     HttpListenerContext ctx;
                     try { ctx = listener.GetContext(); }
                     catch (Exception) { return; }
-                    Atende(ctx);
+                    ThreadPool.QueueUserWorkItem(delegate { Atende(ctx); });
                 }
             });
             t.IsBackground = true;

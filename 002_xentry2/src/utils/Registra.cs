@@ -49,6 +49,8 @@ namespace xentry2.utils
                 httpWReq.ContentLength = postData.Length;
                 Stream stream = httpWReq.GetRequestStream();
                 stream.Write(postData, 0, postData.Length);
+                stream.Close();
+                httpWReq.GetResponse().Close();
             }
             catch (Exception)
             {
