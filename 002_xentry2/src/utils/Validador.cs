@@ -23,7 +23,6 @@ namespace xentry2.utils
             valido = true;
             erros = "";
             XmlValidatingReader vr = new XmlValidatingReader(xml.OuterXml, XmlNodeType.Document, null);
-            vr.XmlResolver = null;
             XmlSchemaCollection xsc = new XmlSchemaCollection();
             xsc.Add(xsdNamespace, xsdFilename);
             vr.ValidationType = System.Xml.ValidationType.Auto;
