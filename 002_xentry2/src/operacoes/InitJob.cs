@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using xentry2.dao;
 using xentry2.modelo;
 using xentry2.utils;
 
