@@ -29,9 +29,6 @@ namespace Oracle.ManagedDataAccess.Client
         private string connectionString;
         internal OracleTransaction Transacao;
 
-        public OracleConnection() { }
-        public OracleConnection(string connectionString) { ConnectionString = connectionString; }
-
         internal MySqlConnection Interna { get { return conexao; } }
 
         /// <summary>

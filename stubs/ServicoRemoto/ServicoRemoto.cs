@@ -67,11 +67,6 @@ namespace ServicoRemoto
             t.Start();
         }
 
-        public void Para()
-        {
-            listener.Close();
-        }
-
         private void Atende(HttpListenerContext ctx)
         {
             String corpo;
