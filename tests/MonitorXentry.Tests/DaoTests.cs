@@ -113,6 +113,7 @@ namespace MonitorXentry.Tests
         {
             Assert.Equal(new DateTime(1970, 1, 1), TarefaDAO.UltimaAlteracao("1", null, null));
             TarefaDAO.Nova(Operacao.GET_PRICES, "D", "r1", "OS3", "1", null);
+            TarefaDAO.Nova(Operacao.GET_DMSSETTINGS, "D", "r2", null, "1", null);
             Dms.Tarefa(1, "I", "OS3", "d1");
             Dms.Tarefa(5, "I", "OS3", "d2");
             Dms.Tarefa(4, "S", "OS3", "d3");
@@ -121,9 +122,11 @@ namespace MonitorXentry.Tests
             Assert.Equal(new[] { "d1" }, TarefaDAO.ListaPendentes(BancoDados.Conexao, 1, null, true).Select(t => t.DataId));
             Assert.Empty(TarefaDAO.ListaPendentes(BancoDados.Conexao, 2, null, false));
             var monitor = TarefaDAO.ListaMonitor("1", null, false);
-            Assert.Equal("DII", new String(monitor.Select(t => (char)t.Situacao).ToArray()));
+            Assert.Equal("DDII", new String(monitor.Select(t => (char)t.Situacao).ToArray()));
+            Assert.Null(monitor.Single(t => t.Operacao == Operacao.GET_DMSSETTINGS).OrderId);
             var historico = TarefaDAO.ListaHistorico("1", null, false);
-            Assert.Equal(4, historico.Count);
+            Assert.Equal(5, historico.Count);
+            Assert.Null(historico.Single(t => t.Operacao == Operacao.GET_DMSSETTINGS).OrderId);
             Assert.Equal(Operacao.TRANSFER_JOBTOASM, historico[0].Operacao);
             Assert.True(TarefaDAO.UltimaAlteracao("1", null, null) > new DateTime(2000, 1, 1));
         }

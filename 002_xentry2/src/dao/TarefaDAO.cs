@@ -81,10 +81,11 @@ namespace xentry2.dao
             {
                 tarefa = new Tarefa();
                 // Columns are read by position, so the select list order must stay tarefaid,
-                // operacao, orderid, dataid; a null orderid or dataid makes GetString throw.
+                // operacao, orderid, dataid; a null orderid leaves OrderId null, a null dataid makes
+                // GetString throw.
                 tarefa.Id = reader.GetInt32(0);
                 tarefa.Operacao = (Operacao)reader.GetInt32(1);
-                tarefa.OrderId = reader.GetString(2);
+                if (!reader.IsDBNull(2)) tarefa.OrderId = reader.GetString(2);
                 tarefa.DataId = reader.GetString(3);
 
                 tarefas.Add(tarefa);
@@ -151,7 +152,7 @@ namespace xentry2.dao
                 // Situacao enum.
                 tarefa.Situacao = (Situacao)reader.GetString(2)[0];
                 tarefa.Operacao = (Operacao)reader.GetInt32(3);
-                tarefa.OrderId = reader.GetString(4);
+                if (!reader.IsDBNull(4)) tarefa.OrderId = reader.GetString(4);
                 tarefa.DataAlteracao = reader.GetDateTime(5);
 
                 tarefas.Add(tarefa);
@@ -214,7 +215,7 @@ namespace xentry2.dao
                 tarefa.DataCriacao = reader.GetDateTime(1);
                 tarefa.Situacao = (Situacao)reader.GetString(2)[0];
                 tarefa.Operacao = (Operacao)reader.GetInt32(3);
-                tarefa.OrderId = reader.GetString(4);
+                if (!reader.IsDBNull(4)) tarefa.OrderId = reader.GetString(4);
                 tarefa.DataAlteracao = reader.GetDateTime(5);
 
                 tarefas.Add(tarefa);
