@@ -158,12 +158,13 @@ namespace MonitorXentry
         /// </summary>
         private Object Pede(String comando, Object dados, String extra)
         {
-            filaBanco.Enqueue(new RequisicaoFila { Origem = 'p', Comando = comando, Dados = dados, Extra = extra });
+            lock (filaBanco) filaBanco.Enqueue(new RequisicaoFila { Origem = 'p', Comando = comando, Dados = dados, Extra = extra });
             while (filaPersistente.Count == 0)
             {
                 Thread.Sleep(10);
             }
-            RespostaFila resposta = filaPersistente.Dequeue();
+            RespostaFila resposta;
+            lock (filaPersistente) resposta = filaPersistente.Dequeue();
             if (!resposta.Status)
                 throw (Exception)resposta.Dados;
             return resposta.Dados;

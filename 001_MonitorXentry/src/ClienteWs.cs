@@ -147,7 +147,7 @@ namespace MonitorXentry
                         // check whether the reply was a fault before the id is sent for the order.
                         requisicao.Dados = Resposta.JobId;
                         requisicao.Extra = tarefa.OrderId;
-                        filaBanco.Enqueue(requisicao);
+                        lock (filaBanco) filaBanco.Enqueue(requisicao);
                         // The reply to the queued request arrives on filaMonitor; this thread
                         // polls every 10 ms with no limit, so the task blocks until the database
                         // side answers.
@@ -155,7 +155,7 @@ namespace MonitorXentry
                         {
                             Thread.Sleep(10);
                         }
-                        filaMonitor.Dequeue();
+                        lock (filaMonitor) filaMonitor.Dequeue();
                         break;
                 }
 
@@ -223,14 +223,14 @@ namespace MonitorXentry
                     requisicao.Comando = "AtualizaTarefa";
                     requisicao.Dados = tarefa;
                     requisicao.Extra = Resposta.ResponseCode;
-                    filaBanco.Enqueue(requisicao);
+                    lock (filaBanco) filaBanco.Enqueue(requisicao);
                     while (filaMonitor.Count == 0)
                     {
                         Thread.Sleep(10);
                     }
                     // The database reply is taken off the queue but its Status is not checked on
                     // the fault path.
-                    filaMonitor.Dequeue();
+                    lock (filaMonitor) filaMonitor.Dequeue();
 
                 }
                 else // GOOD RETURN FIM XENTRY
@@ -246,12 +246,13 @@ namespace MonitorXentry
                     requisicao.Comando = "AtualizaTarefa";
                     requisicao.Dados = tarefa;
                     requisicao.Extra = Resposta.ResponseCode;
-                    filaBanco.Enqueue(requisicao);
+                    lock (filaBanco) filaBanco.Enqueue(requisicao);
                     while (filaMonitor.Count == 0)
                     {
                         Thread.Sleep(10);
                     }
-                    RespostaFila respostaBanco = filaMonitor.Dequeue();
+                    RespostaFila respostaBanco;
+                    lock (filaMonitor) respostaBanco = filaMonitor.Dequeue();
                     // A failed database update is thrown as the reply's exception, so the catch
                     // block records this task as ERRO even though the service call succeeded.
                     if(!respostaBanco.Status)
@@ -302,14 +303,14 @@ namespace MonitorXentry
                 // Resposta.ResponseCode may still hold a value from an earlier processed reply if
                 // the failure came before Resposta.Processa ran.
                 requisicao.Extra = Resposta.ResponseCode;
-                filaBanco.Enqueue(requisicao);
+                lock (filaBanco) filaBanco.Enqueue(requisicao);
                 // The status update is queued from the catch block as well, so every run ends with
                 // exactly one AtualizaTarefa request and waits for its reply.
                 while (filaMonitor.Count == 0)
                 {
                     Thread.Sleep(10);
                 }
-                filaMonitor.Dequeue();
+                lock (filaMonitor) filaMonitor.Dequeue();
                 
             }
         }

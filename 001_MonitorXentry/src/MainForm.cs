@@ -96,19 +96,19 @@ namespace MonitorXentry
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            filaBanco.Enqueue(new RequisicaoFila { Origem = 'f', Comando = "Interrompe" });
+            lock (filaBanco) filaBanco.Enqueue(new RequisicaoFila { Origem = 'f', Comando = "Interrompe" });
             threadBanco.Join(5000);
             base.OnFormClosing(e);
         }
 
         private RespostaFila Pede(String comando, Object dados)
         {
-            filaBanco.Enqueue(new RequisicaoFila { Origem = 'f', Comando = comando, Dados = dados });
+            lock (filaBanco) filaBanco.Enqueue(new RequisicaoFila { Origem = 'f', Comando = comando, Dados = dados });
             while (filaPrincipal.Count == 0)
             {
                 Thread.Sleep(10);
             }
-            return filaPrincipal.Dequeue();
+            lock (filaPrincipal) return filaPrincipal.Dequeue();
         }
 
         /// <summary>
@@ -164,12 +164,13 @@ namespace MonitorXentry
             Thread.CurrentThread.Name = "Monitor";
             while (true)
             {
-                filaBanco.Enqueue(new RequisicaoFila { Origem = 'm', Comando = "ListaPendentes" });
+                lock (filaBanco) filaBanco.Enqueue(new RequisicaoFila { Origem = 'm', Comando = "ListaPendentes" });
                 while (filaMonitor.Count == 0)
                 {
                     Thread.Sleep(10);
                 }
-                RespostaFila resposta = filaMonitor.Dequeue();
+                RespostaFila resposta;
+                lock (filaMonitor) resposta = filaMonitor.Dequeue();
                 if (resposta.Status)
                 {
                     foreach (Tarefa tarefa in (List<Tarefa>)resposta.Dados)

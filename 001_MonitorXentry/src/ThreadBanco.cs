@@ -72,13 +72,14 @@ namespace MonitorXentry
             {
                 RequisicaoFila requisicao = null;
                 // Polls every 10 ms instead of blocking, so an idle worker still wakes up about a
-                // hundred times a second.
+                // hundred times a second. Other threads use these queues at the same time, so each
+                // Enqueue and Dequeue takes a lock on the queue itself.
                 while (filaBanco.Count == 0)
                 {
                     Thread.Sleep(10);
                 }
 
-                requisicao = filaBanco.Dequeue();
+                lock (filaBanco) requisicao = filaBanco.Dequeue();
                 // Success is assumed up front; only the catch block sends a response with Status
                 // false.
                 RespostaFila resposta = new RespostaFila();
@@ -381,13 +382,13 @@ namespace MonitorXentry
                     switch (requisicao.Origem)
                     {
                         case 'f':
-                            filaPrincipal.Enqueue(resposta);
+                            lock (filaPrincipal) filaPrincipal.Enqueue(resposta);
                             break;
                         case 'p':
-                            filaPersistente.Enqueue(resposta);
+                            lock (filaPersistente) filaPersistente.Enqueue(resposta);
                             break;
                         case 'm':
-                            filaMonitor.Enqueue(resposta);
+                            lock (filaMonitor) filaMonitor.Enqueue(resposta);
                             break;
                     }
                 }
@@ -409,13 +410,13 @@ namespace MonitorXentry
                     switch (requisicao.Origem)
                     {
                         case 'f':
-                            filaPrincipal.Enqueue(resposta);
+                            lock (filaPrincipal) filaPrincipal.Enqueue(resposta);
                             break;
                         case 'p':
-                            filaPersistente.Enqueue(resposta);
+                            lock (filaPersistente) filaPersistente.Enqueue(resposta);
                             break;
                         case 'm':
-                            filaMonitor.Enqueue(resposta);
+                            lock (filaMonitor) filaMonitor.Enqueue(resposta);
                             break;
                     }
 

@@ -438,7 +438,7 @@ namespace xentry2.dao
                 Thread.Sleep(1000);
 
                 // Envia comandos à thread que mantém a conexão
-                filaBanco.Enqueue(new RequisicaoFila { Origem = 'p', Comando = "AguardaDms", Extra = dataId });
+                lock (filaBanco) filaBanco.Enqueue(new RequisicaoFila { Origem = 'p', Comando = "AguardaDms", Extra = dataId });
 
                 // Aguarda resposta
                 resposta = null;
@@ -448,7 +448,7 @@ namespace xentry2.dao
                     Thread.Sleep(10);
                 }
 
-                resposta = filaPersistente.Dequeue();
+                lock (filaPersistente) resposta = filaPersistente.Dequeue();
 
                 if (resposta.Dados.GetType().FullName.Contains("Exception"))
                 {

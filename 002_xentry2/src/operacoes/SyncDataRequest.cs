@@ -67,12 +67,13 @@ namespace xentry2.operacoes
         /// </summary>
         internal static void PreencheNoBanco(String comando, Object requisicao, Tarefa tarefa, Queue<RequisicaoFila> filaBanco, Queue<RespostaFila> filaMonitor)
         {
-            filaBanco.Enqueue(new RequisicaoFila { Origem = 'm', Comando = comando, Dados = requisicao, Extra = tarefa.OrderId });
+            lock (filaBanco) filaBanco.Enqueue(new RequisicaoFila { Origem = 'm', Comando = comando, Dados = requisicao, Extra = tarefa.OrderId });
             while (filaMonitor.Count == 0)
             {
                 Thread.Sleep(10);
             }
-            RespostaFila resposta = filaMonitor.Dequeue();
+            RespostaFila resposta;
+            lock (filaMonitor) resposta = filaMonitor.Dequeue();
             if (!resposta.Status)
                 throw (Exception)resposta.Dados;
         }
