@@ -140,11 +140,12 @@ namespace MonitorXentry
                 switch (tarefa.Operacao)
                 {
                     case Operacao.INIT_JOB:
+                        // A fault reply brings no job, so the order keeps the id it has.
+                        if (Resposta.ServiceFault != null) break;
                         requisicao = new RequisicaoFila();
                         requisicao.Origem = 'm';
                         requisicao.Comando = "AtualizaId";
-                        // The JobId comes from the Resposta just processed; this call does not
-                        // check whether the reply was a fault before the id is sent for the order.
+                        // The JobId comes from the Resposta just processed.
                         requisicao.Dados = Resposta.JobId;
                         requisicao.Extra = tarefa.OrderId;
                         lock (filaBanco) filaBanco.Enqueue(requisicao);

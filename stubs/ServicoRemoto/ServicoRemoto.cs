@@ -1,9 +1,9 @@
 // Stand-in for the remote SOAP service that the monitor talks to. A small HTTP server on 127.0.0.1
 // that computes each reply from the request:
 // - sendSyncDataRequest (InitJob, TransferJobToAsm, FinishOrder, as ClienteWs posts them): InitJob
-//   issues a new job id for the order; TransferJobToAsm and FinishOrder check the job's state and
-//   answer with a fault (HTTP 200, as the client reads it) when the job was not started or the
-//   operation comes out of order.
+//   issues a new job id for the order, or a fault when it brings no order; TransferJobToAsm and
+//   FinishOrder check the job's state and answer with a fault (HTTP 200, as the client reads it)
+//   when the job was not started or the operation comes out of order.
 // - getDataList / getDataByID: serves the requests put as XML files into <pasta>/entrada (the root
 //   element's name less "Request" is the type: GetPricesRequest -> GetPrices), each once.
 // - sendSyncResponse: writes the reply's data to <pasta>/respostas/<requestID>.xml.
@@ -162,13 +162,15 @@ namespace ServicoRemoto
         }
 
         /// <summary>
-        /// InitJob abre um job novo para a OS; TransferJobToAsm pede um job aberto ou transferido;
-        /// FinishOrder pede um job transferido. Um job finalizado recusa qualquer operacao.
+        /// InitJob abre um job novo para a OS (sem OS, falha); TransferJobToAsm pede um job aberto ou
+        /// transferido; FinishOrder pede um job transferido. Um job finalizado recusa qualquer operacao.
         /// </summary>
         private String Operacao(String operacao, XmlElement corpo)
         {
             if (operacao == "InitJob")
             {
+                if (Texto(corpo, "OrderId") == null)
+                    return Falha(3, "InitJob sem OS");
                 String job = "J" + (proximoJob++).ToString("D6");
                 estadoJob[job] = "aberto";
                 return Sucesso("<JobId>" + job + "</JobId><MessageId>0</MessageId><MessageText>Job " + job +

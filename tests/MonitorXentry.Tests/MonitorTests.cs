@@ -59,10 +59,11 @@ namespace MonitorXentry.Tests
             }
         }
 
-        private Tarefa Executa(Operacao operacao, Boolean homologacao = false)
+        private Tarefa Executa(Operacao operacao, Boolean homologacao = false, String sqlDms = null)
         {
             Dms.Servico();
             Dms.Os("OS8");
+            if (sqlDms != null) Dms.Executa(sqlDms);
             Dms.Tarefa((int)operacao, "I", "OS8", "d8");
             var pendentes = (List<Tarefa>)amb.Pede('m', "ListaPendentes").Dados;
             var form = new MainForm { Parametros = Dms.Parametros(), VersaoDms = "v07" };
@@ -77,6 +78,15 @@ namespace MonitorXentry.Tests
         {
             Assert.Equal(Situacao.PROCESSADO_SUCESSO, Executa(Operacao.INIT_JOB).Situacao);
             Assert.StartsWith("J", (String)Dms.Valor("select Number from xeJob where OrderId = 'OS8'"));
+        }
+
+        [Fact]
+        public void ClienteWsNaoTrocaOJobDaOsQuandoOInitJobFalha()
+        {
+            // sem a linha de xeOrder o InitJob vai sem OS, e o servico responde com uma falha
+            Assert.Equal(Situacao.PROCESSADO_ERRO, Executa(Operacao.INIT_JOB, false, "delete from xeOrder").Situacao);
+            Assert.Equal("InitJob sem OS", Dms.Valor("select messagetext from xeTarefas"));
+            Assert.Equal("X", Dms.Valor("select Number from xeJob where OrderId = 'OS8'"));
         }
 
         [Fact]
