@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.Linq;
 using xentry2;
@@ -73,16 +74,23 @@ namespace MonitorXentry.Tests
             Assert.Equal("P3", Assert.Single(medida.ServiceMeasurePackage.Part).Number);
             Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), ((TypeVehicle)job.Items[0]).FirstRegistrationDate);
             Assert.Equal("ABC1234", ((TypeRegistration)job.Items[1]).Number);
+            Assert.Null(JobDAO.GetJob("OUTRA", null));
 
+            // um codigo de defeito sem linha em xeDefectKey vai sem descricao
+            Dms.Executa("delete from xeDefectKey");
             JobDAO.Number = null;
             Assert.NotNull(JobDAO.GetJobToAsm("OS1"));
             Assert.Equal("J9", JobDAO.Number);
-            Assert.Equal("e1", Assert.Single(CustomerConcernDAO.GetCustomerConcernsToAsm("OS1")).ExternalId);
+            var toAsm = Assert.Single(CustomerConcernDAO.GetCustomerConcernsToAsm("OS1"));
+            Assert.Equal("e1", toAsm.ExternalId);
+            Assert.Equal("DK1", toAsm.DefectKey.Code);
+            Assert.Null(toAsm.DefectKey.DefectTypeDescription);
 
             JobDAO.Number = null;
             Assert.NotNull(JobDAO.GetJobFinish("OS1"));
             Assert.Equal("J9", JobDAO.Number);
             var finish = Assert.Single(CustomerConcernDAO.GetCustomerConcernsFinish("OS1"));
+            Assert.Null(finish.DefectKey.DefectTypeDescription);
             Assert.Equal("P1", Assert.Single(finish.Part).Number);
             Assert.Equal("PK1", Assert.Single(finish.ServicePackage).Number);
             Assert.Equal("orcamento", OrderDAO.GetOrderFinish("OS1").CostEstimateNote);
@@ -152,6 +160,13 @@ namespace MonitorXentry.Tests
             TarefaDAO.Atualiza(tarefaId, null, "E", null, 2, null, -1, "dica", "1", null, log);
             Assert.Equal("E", Dms.Valor("select situacao from xeTarefas where dataid = 'r5'"));
             Assert.Equal("dica", Dms.Valor("select messagetextdms from xeTarefas where dataid = 'r5'"));
+
+            // uma resposta de erro da ThreadBanco nao encerra a espera: a proxima tentativa responde
+            var filaPersistente = new Queue<RespostaFila>(new[] { new RespostaFila { Dados = new Exception("caiu") },
+                new RespostaFila { Status = true, Dados = tarefaId + ":7:feito" } });
+            String situacao = null;
+            Assert.Equal(tarefaId, TarefaDAO.Aguarda("r5", ref situacao, ref id, ref texto, log, new Queue<RequisicaoFila>(), filaPersistente));
+            Assert.Equal("I", situacao);
         }
 
         [Fact]

@@ -153,7 +153,7 @@ namespace xentry2.dao
         {
           concern.DefectKey = new TypeDefectKey();
           concern.DefectKey.Code = rs.GetString(idx).Trim();
-          concern.DefectKey.DefectTypeDescription = rs.GetString(idx + 1).Trim();
+          if (!rs.IsDBNull(idx + 1)) concern.DefectKey.DefectTypeDescription = rs.GetString(idx + 1).Trim();
         }
 
         idx = idx + 2;
@@ -238,7 +238,7 @@ namespace xentry2.dao
         {
           concern.DefectKey = new TypeDefectKey();
           concern.DefectKey.Code = rs.GetString(idx).Trim();
-          concern.DefectKey.DefectTypeDescription = rs.GetString(idx + 1).Trim();
+          if (!rs.IsDBNull(idx + 1)) concern.DefectKey.DefectTypeDescription = rs.GetString(idx + 1).Trim();
         }
 
         idx = idx + 2;

@@ -202,6 +202,8 @@ namespace xentry2.dao
             dr.Close();
             dr.Dispose();
             command.Dispose();
+            // No row means a null return, as in GetJobToAsm and GetJobFinish.
+            if (iJRTJob == null) return null;
 
             // Empty or null results leave the property unset, so the serializer omits the element
             // instead of sending an empty list.

@@ -462,6 +462,8 @@ namespace xentry2.dao
                             log.WriteLine(ex.ToString());
                         }
                     }
+                    // No answer this time: the next try asks again.
+                    continue;
                 }
 
                 // The reply text is "responseCode:messageId:text"; "0:12:a:b" gives code 0, id 12
