@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Data.Common;
+using System.Globalization;
 using xentry2.utils;
 using System.Text;
 
@@ -84,7 +85,7 @@ namespace xentry2.dao {
                 }
                 if (!reader.IsDBNull(8)) {
                     if (BancoDados.Tipo == 'I')
-                        ret.CostLimit = decimal.Parse(reader.GetString(8).Replace('.', ','));
+                        ret.CostLimit = decimal.Parse(reader.GetString(8).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
                     else ret.CostLimit = reader.GetDecimal(8);
                     ret.CostLimitSpecified = true;
                 }
@@ -167,7 +168,7 @@ namespace xentry2.dao {
                 }
                 if (!reader.IsDBNull(8)) {
                     if (BancoDados.Tipo == 'I')
-                        ret.CostLimit = decimal.Parse(reader.GetString(8).Replace('.', ','));
+                        ret.CostLimit = decimal.Parse(reader.GetString(8).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
                     else ret.CostLimit = reader.GetDecimal(8);
                     ret.CostLimitSpecified = true;
                 }
@@ -250,7 +251,7 @@ namespace xentry2.dao {
                 }
                 if (!reader.IsDBNull(8)) {
                     if (BancoDados.Tipo == 'I')
-                        ret.CostLimit = decimal.Parse(reader.GetString(8).Replace('.', ','));
+                        ret.CostLimit = decimal.Parse(reader.GetString(8).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
                     else ret.CostLimit = reader.GetDecimal(8);
                     ret.CostLimitSpecified = true;
                 }

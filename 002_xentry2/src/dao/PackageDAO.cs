@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using xentry2.utils;
 
 namespace xentry2.dao
@@ -156,11 +157,10 @@ namespace xentry2.dao
                 if (package.NetLocalPriceSpecified)
                 {
                     // Database 'I' returns the price as text with a dot separator. The dot becomes
-                    // a comma before Decimal.Parse, which uses the current culture. For example,
-                    // "12.50" becomes "12,50", which is read as 12.5 only where the culture's
-                    // decimal separator is a comma.
+                    // a comma before Decimal.Parse, which reads it with the pt-BR culture whatever
+                    // the process culture is. For example, "12.50" becomes "12,50", read as 12.5.
                     if (BancoDados.Tipo == 'I')
-                        package.NetLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','));
+                        package.NetLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
 
                     else
                         package.NetLocalPrice = pkgReader.GetDecimal(column);
@@ -170,7 +170,7 @@ namespace xentry2.dao
                 if (package.GrossLocalPriceSpecified)
                 {
                     if (BancoDados.Tipo == 'I')
-                        package.GrossLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','));
+                        package.GrossLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
 
                     else
                         package.GrossLocalPrice = pkgReader.GetDecimal(column);
@@ -283,9 +283,8 @@ namespace xentry2.dao
                                                         "from xePackage where OrderId={0} " +
                                                         "and ConcernInternalId=' ' " +
                                                         "and ConcernExternalId=' '", MarcadorParametro("OrderId")));
-            // Unlike the other readers, the order id is not trimmed here, so it must match the
-            // stored value exactly. The insert methods store it trimmed.
-            AdicionaParametro(cmd, "OrderId", orderId);
+            // The order id is trimmed, as the insert methods store it.
+            AdicionaParametro(cmd, "OrderId", orderId.Trim());
 
             IDataReader pkgReader = cmd.ExecuteReader();
             while (pkgReader.Read())
@@ -311,7 +310,7 @@ namespace xentry2.dao
                 if (package.NetLocalPriceSpecified)
                 {
                     if (BancoDados.Tipo == 'I')
-                        package.NetLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','));
+                        package.NetLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
 
                     else
                         package.NetLocalPrice = pkgReader.GetDecimal(column);
@@ -330,7 +329,7 @@ namespace xentry2.dao
                 if (package.GrossLocalPriceSpecified)
                 {
                     if (BancoDados.Tipo == 'I')
-                        package.GrossLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','));
+                        package.GrossLocalPrice = System.Decimal.Parse(pkgReader.GetString(column).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
 
                     else
                         package.GrossLocalPrice = pkgReader.GetDecimal(column);
@@ -504,7 +503,7 @@ namespace xentry2.dao
             cmd.Connection = conexao;
             cmd.Transaction = tr;
             string comando = string.Format("delete from xePackage where OrderId = {0}", MarcadorParametro("OrderId"));
-            AdicionaParametro(cmd, "OrderId", orderId);
+            AdicionaParametro(cmd, "OrderId", orderId.Trim());
             cmd.CommandText = BancoDados.ConverteSql(comando);
             // The delete runs before the null check, so a null package array leaves the order with
             // no packages at all.

@@ -47,7 +47,7 @@ namespace xentry2.dao
         private static decimal LeDecimal(IDataReader reader, int column)
         {
             if (BancoDados.Tipo == 'I')
-                return System.Decimal.Parse(reader.GetString(column).Replace('.', ','));
+                return System.Decimal.Parse(reader.GetString(column).Replace('.', ','), CultureInfo.GetCultureInfo("pt-BR"));
             return reader.GetDecimal(column);
         }
 
@@ -180,7 +180,7 @@ namespace xentry2.dao
             cmd.Connection = conexao;
             cmd.Transaction = tr;
             cmd.CommandText = BancoDados.ConverteSql(String.Format("delete from {0} where OrderId = {1}", tabela, MarcadorParametro("OrderId")));
-            AdicionaParametro(cmd, "OrderId", orderId);
+            AdicionaParametro(cmd, "OrderId", orderId.Trim());
             cmd.ExecuteNonQuery();
 
             if (itens == null) return;
@@ -212,7 +212,7 @@ namespace xentry2.dao
                 "from {0} where OrderId={1} and ConcernInternalId=' ' and ConcernExternalId=' ' " +
                 "and PackageInternalId=' ' and PackageExternalId=' '",
                 tabela, MarcadorParametro("OrderId")));
-            AdicionaParametro(cmd, "OrderId", orderId);
+            AdicionaParametro(cmd, "OrderId", orderId.Trim());
 
             IDataReader reader = cmd.ExecuteReader();
             while (reader.Read())
