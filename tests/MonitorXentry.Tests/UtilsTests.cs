@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using System.Xml;
 using xentry2.utils;
 using Xunit;
@@ -22,6 +23,17 @@ namespace MonitorXentry.Tests
             doc.LoadXml("<Job xmlns='urn:t'><Number>doze</Number></Job>");
             var ex = Assert.Throws<Exception>(() => Validador.ValidaXML("urn:t", xsd, doc, log));
             Assert.StartsWith("Erro na validacao do XML", ex.Message);
+
+            // validacoes ao mesmo tempo em duas threads guardam cada uma o seu resultado
+            var valido = new XmlDocument();
+            valido.LoadXml("<Job xmlns='urn:t'><Number>12</Number></Job>");
+            Exception erro = null;
+            var outra = new Thread(() => { try { for (int i = 0; i < 200; i++) Validador.ValidaXML("urn:t", xsd, valido, log); } catch (Exception e) { erro = e; } });
+            outra.Start();
+            for (int i = 0; i < 200; i++)
+                Assert.Throws<Exception>(() => Validador.ValidaXML("urn:t", xsd, doc, log));
+            outra.Join();
+            Assert.Null(erro);
         }
 
         [Fact]

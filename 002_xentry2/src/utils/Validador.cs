@@ -8,10 +8,12 @@ namespace xentry2.utils
     public class Validador
     {
         /// <summary>
-        /// Static state shared by all calls, so concurrent validations overwrite each other's
-        /// result.
+        /// State of the validation running on this thread; each thread has its own, so concurrent
+        /// validations keep their own result.
         /// </summary>
+        [ThreadStatic]
         private static bool valido;
+        [ThreadStatic]
         private static String erros;
 
         /// <summary>
