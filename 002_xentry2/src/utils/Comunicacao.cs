@@ -86,7 +86,9 @@ namespace xentry2.utils
             catch (System.Net.WebException ex)
             {
                 // Reports the failure message before rethrowing; only WebException is reported,
-                // other exceptions pass straight through.
+                // other exceptions pass straight through. An error status's response is closed, so
+                // its connection is freed.
+                if (ex.Response != null) ex.Response.Close();
                 Registra.RegistraAcesso(gssn, "xentry", (BancoDados.Tipo == 'I' ? "DMS SISDIA" : "DMS APOLLO"), operacao, versao, ambiente, ex.Message, log);
                 throw ex;
             }

@@ -27,10 +27,10 @@ namespace xentry2.utils
                     int fim = mensagem.IndexOf("<");
                     mensagem = mensagem.Substring(0, fim);
                 }
-                // Values are concatenated without JSON escaping, so a quote in any of them makes
-                // the body invalid.
-                String strRequest = "{ \"_id\" : \"" + cnpj + "\",\"produto\" : \"" + produto + "\",\"vertical\" : \"" + vertical +
-                "\",\"processo\" : \"" + processo + "\",\"versao\" : \"" + versao + "\",\"ambiente\" : \"" + ambiente + "\",\"erro\" : \"" + mensagem + "\" }";
+                // Each value is escaped for a JSON string, so a quote or backslash in it keeps the
+                // body valid.
+                String strRequest = "{ \"_id\" : \"" + Json(cnpj) + "\",\"produto\" : \"" + Json(produto) + "\",\"vertical\" : \"" + Json(vertical) +
+                "\",\"processo\" : \"" + Json(processo) + "\",\"versao\" : \"" + Json(versao) + "\",\"ambiente\" : \"" + Json(ambiente) + "\",\"erro\" : \"" + Json(mensagem) + "\" }";
                 String url = "http://203.0.113.131:8081/registra";
                 // A non-blank LINXREGISTRA overrides the default endpoint.
                 String env = System.Environment.GetEnvironmentVariable("LINXREGISTRA");
@@ -55,6 +55,14 @@ namespace xentry2.utils
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>
+        /// Escapa a barra invertida e as aspas do valor para um texto JSON; null fica null.
+        /// </summary>
+        private static String Json(String valor)
+        {
+            return valor == null ? null : valor.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
     }
 }
