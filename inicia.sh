@@ -12,4 +12,4 @@ if [ -z "$DISPLAY" ]; then
     export DISPLAY=:99
     sleep 1
 fi
-exec mono 001_MonitorXentry/bin/Debug/net48/MonitorXentry.exe
+exec mono MonitorXentry/bin/Debug/net48/MonitorXentry.exe

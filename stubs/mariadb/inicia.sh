@@ -10,6 +10,6 @@ if ! mysql -e 'use xentry' 2>/dev/null; then
         create user if not exists 'xentry'@'%' identified by 'xentry';
         create user if not exists 'xentry'@'localhost' identified by 'xentry';
         grant all on xentry.* to 'xentry'@'%'; grant all on xentry.* to 'xentry'@'localhost';"
-    mysql xentry < 002_xentry2/sql/schema.sql
+    mysql xentry < xentry2/sql/schema.sql
 fi
 mysql xentry < stubs/mariadb/to_date.sql
