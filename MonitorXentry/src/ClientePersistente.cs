@@ -178,8 +178,8 @@ namespace MonitorXentry
             String situacao = null;
             int messageId = -1;
             String messageText = null;
-            int ter = TarefaDAO.Aguarda(requestId, ref situacao, ref messageId, ref messageText, log, filaBanco, filaPersistente);
-            if (ter == -1)
+            int idTarefa = TarefaDAO.Aguarda(requestId, ref situacao, ref messageId, ref messageText, log, filaBanco, filaPersistente);
+            if (idTarefa == -1)
                 throw new Exception("O DMS não respondeu a requisição " + requestId);
             tarefa.MessageIdDms = messageId;
             tarefa.MessageTextDms = messageText;

@@ -323,11 +323,11 @@ namespace MonitorXentry
                                 // unchanged.
                                 int exitId=-1;
                                 string exitMsg="";
-                                int ter = TarefaDAO.AguardaTarefa(requestId, filialH, empresaH, ref exitId, ref exitMsg, log);
+                                int idTarefa = TarefaDAO.AguardaTarefa(requestId, filialH, empresaH, ref exitId, ref exitMsg, log);
 
-                                // Sent as one colon-joined string, e.g. "1:-1:" for ter 1 with no
+                                // Sent as one colon-joined string, e.g. "1:-1:" for idTarefa 1 with no
                                 // exit id. A message holding ':' cannot be told apart when split.
-                                String resultado = ter + ":" + exitId + ":" + exitMsg;
+                                String resultado = idTarefa + ":" + exitId + ":" + exitMsg;
                                 resposta.Dados = resultado;
 
                                 break;

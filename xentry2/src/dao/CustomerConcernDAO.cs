@@ -291,7 +291,7 @@ namespace xentry2.dao
       sql = sql + ", " + Marcador("@externalId");
 
       // Title and note are written with literal markers instead of Marcador. This gives the same
-      // result, but keeps the positional order tied to par1 and par2.
+      // result, but keeps the positional order tied to parTitle and parNote.
       if (BancoDados.Tipo == 'I')
         sql = sql + ", ?";
       else
@@ -329,15 +329,15 @@ namespace xentry2.dao
 
       // Title and note are added inline rather than through AddParameter, but they get the same
       // string type and DBNull handling.
-      DbParameter par1 = BancoDados.Fabrica.CreateParameter();
-      par1.Direction = ParameterDirection.Input;
-      par1.ParameterName = BancoDados.ConverteSql("@title");
-      par1.DbType = DbType.String;
-      cmd.Parameters.Add(par1);
+      DbParameter parTitle = BancoDados.Fabrica.CreateParameter();
+      parTitle.Direction = ParameterDirection.Input;
+      parTitle.ParameterName = BancoDados.ConverteSql("@title");
+      parTitle.DbType = DbType.String;
+      cmd.Parameters.Add(parTitle);
       if (concern.Title != null)
-        par1.Value = concern.Title;
+        parTitle.Value = concern.Title;
       else
-        par1.Value = DBNull.Value;
+        parTitle.Value = DBNull.Value;
 
       AddParameter(cmd, "@classification", concern.Classification);
 
@@ -346,15 +346,15 @@ namespace xentry2.dao
       else
         AddParameter(cmd, "@defectKey", null);
 
-      DbParameter par2 = BancoDados.Fabrica.CreateParameter();
-      par2.Direction = ParameterDirection.Input;
-      par2.ParameterName = BancoDados.ConverteSql("@note");
-      par2.DbType = DbType.String;
-      cmd.Parameters.Add(par2);
+      DbParameter parNote = BancoDados.Fabrica.CreateParameter();
+      parNote.Direction = ParameterDirection.Input;
+      parNote.ParameterName = BancoDados.ConverteSql("@note");
+      parNote.DbType = DbType.String;
+      cmd.Parameters.Add(parNote);
       if (concern.CustomerStatement != null && concern.CustomerStatement.Note != null)
-        par2.Value = concern.CustomerStatement.Note;
+        parNote.Value = concern.CustomerStatement.Note;
       else
-        par2.Value = DBNull.Value;
+        parNote.Value = DBNull.Value;
 
       cmd.ExecuteNonQuery();
 

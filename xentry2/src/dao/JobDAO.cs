@@ -79,7 +79,7 @@ namespace xentry2.dao
         /// </summary>
         public static InitJobRequestTypeJob GetJob(string orderId, StreamWriter log)
         {
-            InitJobRequestTypeJob iJRTJob = null;
+            InitJobRequestTypeJob job = null;
 
             DbConnection cn = BancoDados.Conexao;
             DbCommand command = BancoDados.Fabrica.CreateCommand();
@@ -106,43 +106,43 @@ namespace xentry2.dao
                 // The index i walks the select list in order. Adding or reordering a column in the
                 // query means shifting every read below it.
                 int i = 0;
-                iJRTJob = new InitJobRequestTypeJob();
+                job = new InitJobRequestTypeJob();
                 // Read without a null check, so a NULL Number here throws.
                 Number = dr.GetString(i);
                 ++i;
                 // Only the exact string "S" counts as true. NULL, "N" or anything else becomes
                 // false.
-                iJRTJob.BreakdownFlag = ((!dr.IsDBNull(i))  && ((dr.GetString(i).Equals("S"))));
+                job.BreakdownFlag = ((!dr.IsDBNull(i))  && ((dr.GetString(i).Equals("S"))));
                 // The flag is always marked as specified, so the serializer emits false explicitly
                 // rather than omitting the element.
-                iJRTJob.BreakdownFlagSpecified = true;
+                job.BreakdownFlagSpecified = true;
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.VehicleLocation = dr.GetString(i).Trim();
+                    job.VehicleLocation = dr.GetString(i).Trim();
                 }
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.KeyDeposit = dr.GetString(i).Trim();
+                    job.KeyDeposit = dr.GetString(i).Trim();
                 }
                 ++i;
-                iJRTJob.RepeatComplaintFlag = ((!dr.IsDBNull(i))  && ((dr.GetString(i).Equals("S"))));
-                iJRTJob.RepeatComplaintFlagSpecified = true;
+                job.RepeatComplaintFlag = ((!dr.IsDBNull(i))  && ((dr.GetString(i).Equals("S"))));
+                job.RepeatComplaintFlagSpecified = true;
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.RepeatComplaintNote = dr.GetString(i).Trim();
-                }
-                ++i;
-                if (!dr.IsDBNull(i))
-                {
-                    iJRTJob.Note = dr.GetString(i).Trim();
+                    job.RepeatComplaintNote = dr.GetString(i).Trim();
                 }
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.Comment = dr.GetString(i).Trim();
+                    job.Note = dr.GetString(i).Trim();
+                }
+                ++i;
+                if (!dr.IsDBNull(i))
+                {
+                    job.Comment = dr.GetString(i).Trim();
                 }
                 ++i;
 
@@ -203,7 +203,7 @@ namespace xentry2.dao
             dr.Dispose();
             command.Dispose();
             // No row means a null return, as in GetJobToAsm and GetJobFinish.
-            if (iJRTJob == null) return null;
+            if (job == null) return null;
 
             // Empty or null results leave the property unset, so the serializer omits the element
             // instead of sending an empty list.
@@ -211,17 +211,17 @@ namespace xentry2.dao
                 CustomerConcernDAO.GetCustomerConcerns(orderId, log);
             if ((jobCustConcern != null) && (jobCustConcern.Length > 0))
             {
-                iJRTJob.CustomerConcern = jobCustConcern;
+                job.CustomerConcern = jobCustConcern;
             }
 
             TypeServiceMeasure[] serviceMeasures = 
                 ServiceMeasureDAO.GetServiceMeasures(orderId);
             if ((serviceMeasures != null) && (serviceMeasures.Length > 0))
             {
-                iJRTJob.ServiceMeasure = serviceMeasures;
+                job.ServiceMeasure = serviceMeasures;
             }
 
-            iJRTJob.Order = OrderDAO.GetOrder(orderId, log);
+            job.Order = OrderDAO.GetOrder(orderId, log);
 
             // GetVehicle must run before RegistrationNumber is read, because the registration
             // number comes from state that call leaves on VehicleDAO.
@@ -229,16 +229,16 @@ namespace xentry2.dao
 
             // Items carries two kinds of object by position: index 0 is the vehicle and index 1 is
             // the registration.
-            iJRTJob.Items = new object[2];
-            iJRTJob.Items[0] = vehicle;
+            job.Items = new object[2];
+            job.Items[0] = vehicle;
             
             TypeRegistration registration = new TypeRegistration();
             registration.Number = VehicleDAO.RegistrationNumber;
 
-            iJRTJob.Items[1] = registration;
-            iJRTJob.Customer = CustomerDAO.GetCustomer(orderId);
+            job.Items[1] = registration;
+            job.Customer = CustomerDAO.GetCustomer(orderId);
 
-            return iJRTJob;
+            return job;
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace xentry2.dao
         /// </summary>
         public static TransferJobToAsmRequestTypeJob GetJobToAsm(string orderId)
         {
-            TransferJobToAsmRequestTypeJob iJRTJob = null;
+            TransferJobToAsmRequestTypeJob job = null;
 
             DbConnection cn = BancoDados.Conexao;
             DbCommand command = BancoDados.Fabrica.CreateCommand();
@@ -273,33 +273,33 @@ namespace xentry2.dao
             if (dr.Read())
             {
                 int i = 0;
-                iJRTJob = new TransferJobToAsmRequestTypeJob();
+                job = new TransferJobToAsmRequestTypeJob();
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.VehicleLocation = dr.GetString(i).Trim();
+                    job.VehicleLocation = dr.GetString(i).Trim();
                 }
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.KeyDeposit = dr.GetString(i).Trim();
+                    job.KeyDeposit = dr.GetString(i).Trim();
                 }
                 ++i;
-                iJRTJob.RepeatComplaintFlag = ((!dr.IsDBNull(i))  && ((dr.GetString(i).Equals("S"))));
-                iJRTJob.RepeatComplaintFlagSpecified = true;
+                job.RepeatComplaintFlag = ((!dr.IsDBNull(i))  && ((dr.GetString(i).Equals("S"))));
+                job.RepeatComplaintFlagSpecified = true;
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.RepeatComplaintNote = dr.GetString(i).Trim();
-                }
-                ++i;
-                if (!dr.IsDBNull(i))
-                {
-                    iJRTJob.Note = dr.GetString(i).Trim();
+                    job.RepeatComplaintNote = dr.GetString(i).Trim();
                 }
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.Comment = dr.GetString(i).Trim();
+                    job.Note = dr.GetString(i).Trim();
+                }
+                ++i;
+                if (!dr.IsDBNull(i))
+                {
+                    job.Comment = dr.GetString(i).Trim();
                 }
                 ++i;
 
@@ -344,7 +344,7 @@ namespace xentry2.dao
                 ++i;
             }
             dr.Close();
-            return iJRTJob;
+            return job;
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace xentry2.dao
         public static FinishOrderRequestTypeJob GetJobFinish(string orderId)
         {
             DbConnection cn = BancoDados.Conexao;
-            FinishOrderRequestTypeJob iJRTJob = null;
+            FinishOrderRequestTypeJob job = null;
 
             DbCommand command = BancoDados.Fabrica.CreateCommand();
             command.Connection = cn;
@@ -378,33 +378,33 @@ namespace xentry2.dao
             if (dr.Read())
             {
                 int i = 0;
-                iJRTJob = new FinishOrderRequestTypeJob();
+                job = new FinishOrderRequestTypeJob();
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.VehicleLocation = dr.GetString(i).Trim();
+                    job.VehicleLocation = dr.GetString(i).Trim();
                 }
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.KeyDeposit = dr.GetString(i).Trim();
+                    job.KeyDeposit = dr.GetString(i).Trim();
                 }
                 ++i;
-                iJRTJob.RepeatComplaintFlag = ((!dr.IsDBNull(i)) && ((dr.GetString(i).Equals("S"))));
-                iJRTJob.RepeatComplaintFlagSpecified = true;
+                job.RepeatComplaintFlag = ((!dr.IsDBNull(i)) && ((dr.GetString(i).Equals("S"))));
+                job.RepeatComplaintFlagSpecified = true;
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.RepeatComplaintNote = dr.GetString(i).Trim();
-                }
-                ++i;
-                if (!dr.IsDBNull(i))
-                {
-                    iJRTJob.Note = dr.GetString(i).Trim();
+                    job.RepeatComplaintNote = dr.GetString(i).Trim();
                 }
                 ++i;
                 if (!dr.IsDBNull(i))
                 {
-                    iJRTJob.Comment = dr.GetString(i).Trim();
+                    job.Note = dr.GetString(i).Trim();
+                }
+                ++i;
+                if (!dr.IsDBNull(i))
+                {
+                    job.Comment = dr.GetString(i).Trim();
                 }
                 ++i;
 
@@ -462,7 +462,7 @@ namespace xentry2.dao
                 ++i;
             }
             dr.Close();
-            return iJRTJob;
+            return job;
         }
     
         /// <summary>

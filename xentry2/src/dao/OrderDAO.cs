@@ -276,9 +276,9 @@ namespace xentry2.dao {
         public static void Insert(TransferJobToDmsRequestTypeJobOrder order, DbTransaction tr) {
             // conexao
             DbConnection conn = BancoDados.Conexao;
-            DbCommand UpdateOsCmd = BancoDados.Fabrica.CreateCommand();
-            UpdateOsCmd.Connection = conn;
-            UpdateOsCmd.Transaction = tr;
+            DbCommand InsertOsCmd = BancoDados.Fabrica.CreateCommand();
+            InsertOsCmd.Connection = conn;
+            InsertOsCmd.Transaction = tr;
             // The insert gives no column list, so the values must follow the physical column order
             // of xeOrder: OrderId, ReceptionDate, ReturnDate, CostEstimateFlag, CostEstimateNote,
             // CourtesyMobilityFlag, CourtesyMobilityNote, PaymentMethod, CostLimit, Currency,
@@ -325,14 +325,14 @@ namespace xentry2.dao {
             } else {
                 sql += (")");
             }
-            UpdateOsCmd.CommandText = BancoDados.ConverteSql(sql);
+            InsertOsCmd.CommandText = BancoDados.ConverteSql(sql);
 
             // parametros
             DbParameter prmOrderId = BancoDados.Fabrica.CreateParameter();
             prmOrderId.Direction = System.Data.ParameterDirection.Input;
             prmOrderId.ParameterName = BancoDados.ConverteSql("@OrderId");
             prmOrderId.DbType = System.Data.DbType.String;
-            UpdateOsCmd.Parameters.Add(prmOrderId);
+            InsertOsCmd.Parameters.Add(prmOrderId);
             // A missing OrderId is stored as an empty string, not NULL.
             prmOrderId.Value = order.OrderId ?? "";
 
@@ -340,7 +340,7 @@ namespace xentry2.dao {
             prmCostEstimateNote.Direction = System.Data.ParameterDirection.Input;
             prmCostEstimateNote.ParameterName = BancoDados.ConverteSql("@CostEstimateNote");
             prmCostEstimateNote.DbType = System.Data.DbType.String;
-            UpdateOsCmd.Parameters.Add(prmCostEstimateNote);
+            InsertOsCmd.Parameters.Add(prmCostEstimateNote);
             // Optional text values are sent as DBNull when null, so the column stores NULL rather
             // than an empty string.
             if (order.CostEstimateNote != null) prmCostEstimateNote.Value = order.CostEstimateNote;
@@ -350,7 +350,7 @@ namespace xentry2.dao {
             prmCourtesyMobilityNote.Direction = System.Data.ParameterDirection.Input;
             prmCourtesyMobilityNote.ParameterName = BancoDados.ConverteSql("@CourtesyMobilityNote");
             prmCourtesyMobilityNote.DbType = System.Data.DbType.String;
-            UpdateOsCmd.Parameters.Add(prmCourtesyMobilityNote);
+            InsertOsCmd.Parameters.Add(prmCourtesyMobilityNote);
             if (order.CourtesyMobilityNote != null) prmCourtesyMobilityNote.Value = order.CourtesyMobilityNote;
             else prmCourtesyMobilityNote.Value = DBNull.Value;
 
@@ -358,7 +358,7 @@ namespace xentry2.dao {
             prmPaymentMethod.Direction = System.Data.ParameterDirection.Input;
             prmPaymentMethod.ParameterName = BancoDados.ConverteSql("@PaymentMethod");
             prmPaymentMethod.DbType = System.Data.DbType.String;
-            UpdateOsCmd.Parameters.Add(prmPaymentMethod);
+            InsertOsCmd.Parameters.Add(prmPaymentMethod);
             if (order.PaymentMethod != null) prmPaymentMethod.Value = order.PaymentMethod;
             else prmPaymentMethod.Value = DBNull.Value;
 
@@ -366,7 +366,7 @@ namespace xentry2.dao {
             prmCurrency.Direction = System.Data.ParameterDirection.Input;
             prmCurrency.ParameterName = BancoDados.ConverteSql("@Currency");
             prmCurrency.DbType = System.Data.DbType.String;
-            UpdateOsCmd.Parameters.Add(prmCurrency);
+            InsertOsCmd.Parameters.Add(prmCurrency);
             if (order.Currency != null) prmCurrency.Value = order.Currency;
             else prmCurrency.Value = DBNull.Value;
 
@@ -374,7 +374,7 @@ namespace xentry2.dao {
             prmReceptionType.Direction = System.Data.ParameterDirection.Input;
             prmReceptionType.ParameterName = BancoDados.ConverteSql("@ReceptionType");
             prmReceptionType.DbType = System.Data.DbType.String;
-            UpdateOsCmd.Parameters.Add(prmReceptionType);
+            InsertOsCmd.Parameters.Add(prmReceptionType);
             if (order.ReceptionType != null) prmReceptionType.Value = order.ReceptionType;
             else prmReceptionType.Value = DBNull.Value;
 
@@ -382,13 +382,13 @@ namespace xentry2.dao {
             prmServiceAdvisor.Direction = System.Data.ParameterDirection.Input;
             prmServiceAdvisor.ParameterName = BancoDados.ConverteSql("@ServiceAdvisor");
             prmServiceAdvisor.DbType = System.Data.DbType.String;
-            UpdateOsCmd.Parameters.Add(prmServiceAdvisor);
+            InsertOsCmd.Parameters.Add(prmServiceAdvisor);
             if (order.ServiceAdvisor != null) prmServiceAdvisor.Value = order.ServiceAdvisor;
             else prmServiceAdvisor.Value = DBNull.Value;
 
             // Nothing is returned. A duplicate key or a value count that does not match the table
             // raises the provider's exception inside the caller's transaction.
-            UpdateOsCmd.ExecuteNonQuery();
+            InsertOsCmd.ExecuteNonQuery();
         }
     }
 }

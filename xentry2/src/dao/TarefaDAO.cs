@@ -45,7 +45,7 @@ namespace xentry2.dao
         /// <returns></returns>
         public static List<Tarefa> ListaPendentes(DbConnection conexao, int filial, String empresa, bool homologacao)
         {
-            // Lists tasks in situation 'I' for one branch, optionally skipping operation 5 and
+            // Lists tasks in situation 'I' for one branch, optionally skipping FINISH_ORDER and
             // narrowing to one company; an empty company means all companies.
             List<Tarefa> tarefas = new List<Tarefa>();
             String sqlHomologacao = "";
@@ -57,7 +57,7 @@ namespace xentry2.dao
             {
                 // Appended text starts and ends with spaces so it joins the base where clause
                 // without gluing tokens together.
-                sqlHomologacao = " and operacao != 5 ";
+                sqlHomologacao = " and operacao != " + (int)Operacao.FINISH_ORDER + " ";
             }
 
             if (!String.IsNullOrEmpty(empresa))
@@ -115,7 +115,7 @@ namespace xentry2.dao
 
             if (homologacao)
             {
-                sqlHomologacao = " and operacao != 5 ";
+                sqlHomologacao = " and operacao != " + (int)Operacao.FINISH_ORDER + " ";
             }
 
             if (!String.IsNullOrEmpty(empresa))
@@ -182,7 +182,7 @@ namespace xentry2.dao
 
             if (homologacao)
             {
-                sqlHomologacao = " and operacao != 5 ";
+                sqlHomologacao = " and operacao != " + (int)Operacao.FINISH_ORDER + " ";
             }
 
             if (!String.IsNullOrEmpty(empresa))
@@ -407,7 +407,7 @@ namespace xentry2.dao
 
 
         /// <summary>
-        /// Aguarda a DMS retornar a resposta da tarefa passada e retorna o seu messageId
+        /// Aguarda a DMS retornar a resposta da tarefa passada e retorna o id da tarefa respondida
         /// </summary>
         /// <param name="dataId"></param>
         /// <param name="situacao"></param>
@@ -419,10 +419,10 @@ namespace xentry2.dao
         /// <returns></returns>
         public static int Aguarda(String dataId, ref String situacao, ref int messageId, ref String messageText, StreamWriter log, Queue<RequisicaoFila> filaBanco, Queue<RespostaFila> filaPersistente)
         {
-            // "?" is returned when no answer arrives; "I" only once the DMS gives a response code
+            // "?" is returned when no answer arrives; "I" only once the DMS answers with a task id
             // other than -1.
             situacao = "?";
-            int responseCode = -1;
+            int idTarefa = -1;
             RespostaFila resposta;
 
             lock (log)
@@ -466,40 +466,40 @@ namespace xentry2.dao
                     continue;
                 }
 
-                // The reply text is "responseCode:messageId:text"; "0:12:a:b" gives code 0, id 12
+                // The reply text is "idTarefa:messageId:text"; "0:12:a:b" gives task 0, id 12
                 // and text "a:b", because colons inside the text are rejoined.
                 String valor = (String)resposta.Dados;
 
-                String[] vs = valor.Split(':');
+                String[] campos = valor.Split(':');
                 // A field that does not parse sets the value to 0, not -1, which stops the loop.
-                Int32.TryParse(vs[0], out responseCode);
-                Int32.TryParse(vs[1], out messageId);
+                Int32.TryParse(campos[0], out idTarefa);
+                Int32.TryParse(campos[1], out messageId);
 
                 messageText = "";
-                for (int j = 2; j < vs.Length; j++)
+                for (int j = 2; j < campos.Length; j++)
                 {
                     if (j > 2)
                     {
                         messageText += ":";
                     }
-                    messageText += vs[j];
+                    messageText += campos[j];
                 }
 
-                if (responseCode != -1)
+                if (idTarefa != -1)
                 {
                     if (log != null)
                     {
                         lock (log)
                         {
-                            log.WriteLine(DateTime.Now.ToString() + " " + Thread.CurrentThread.Name + " DMS respondeu {0}", responseCode);
+                            log.WriteLine(DateTime.Now.ToString() + " " + Thread.CurrentThread.Name + " DMS respondeu {0}", idTarefa);
                         }
                     }
                     situacao = "I";
-                    return responseCode;
+                    return idTarefa;
                 }
             }
 
-            return responseCode;
+            return idTarefa;
         }
 
         /// <summary>
@@ -508,7 +508,7 @@ namespace xentry2.dao
         /// </summary>
         public static int AguardaTarefa(String dataId, String filial, String empresa, ref int messageId, ref String messageText, StreamWriter log)
         {
-            int responseCode = -1;
+            int idTarefa = -1;
             DbConnection conexao = BancoDados.Conexao;
 
             DbCommand comando = BancoDados.Fabrica.CreateCommand();
@@ -524,15 +524,14 @@ namespace xentry2.dao
             DbDataReader reader = comando.ExecuteReader();
             if (reader.Read())
             {
-                responseCode = reader.GetInt32(0);
+                idTarefa = reader.GetInt32(0);
                 if (!reader.IsDBNull(2))
                 {
                     if (BancoDados.Tipo == 'I') // Informix
                     {
-                        String teste = reader.GetString(2);
                         // Informix returns the message id as text, so it is trimmed and parsed; a
                         // parse failure leaves 0.
-                        Int32.TryParse(teste.Trim(), out messageId);
+                        Int32.TryParse(reader.GetString(2).Trim(), out messageId);
                     }
                     else // Oracle
                     {
@@ -550,7 +549,7 @@ namespace xentry2.dao
             reader.Dispose();
             comando.Dispose();
 
-            return responseCode;
+            return idTarefa;
         }
 
         /// <summary>
