@@ -164,50 +164,46 @@ namespace MonitorXentry
                 if (Resposta.ServiceFault != null)
                 {
                     // mostra na tela e salva uma cópia no log
-                    string emsgcorr01 = "";
-                    string emsgcorr02 = "";
-                    emsgcorr01 = Resposta.MessageText;
+                    string mensagemErro = Resposta.MessageText;
+                    string correcao = "";
                     // Known Xentry fault texts are replaced with a shorter message plus a
                     // correction hint; the hint goes into MessageTextDms.
-                    if (emsgcorr01.StartsWith("Falha na execução da operação"))
+                    if (mensagemErro.StartsWith("Falha na execução da operação"))
                     {
 
-                        emsgcorr01 = "Falha na execução da operação. Bloqueado por outro usuário / sistema de edição.";
-                        emsgcorr02 = "Correção: Acesse o Portal Xentry Configurações->Configs de operação->Administração do " +
+                        mensagemErro = "Falha na execução da operação. Bloqueado por outro usuário / sistema de edição.";
+                        correcao = "Correção: Acesse o Portal Xentry Configurações->Configs de operação->Administração do " +
                                                              "Processo, Consulte a OS, encontre e execute a função \"Ativar o sistema de contrato\" " +
                                                              "Será habilitada na tela a função \"Arquivar\" Execute a função.";
                     }
 
-                    if (emsgcorr01.StartsWith("O estado do processo no sistema de ordem de serviço não é válido"))
+                    if (mensagemErro.StartsWith("O estado do processo no sistema de ordem de serviço não é válido"))
                     {
                         // The process number is taken from the first "[...]" pair in the fault
                         // text. If the text has no '[', index 1 is out of range, the exception
                         // goes to the catch block, and the task is recorded with the stack trace
                         // instead of this message.
-                        string[] emensagarr = emsgcorr01.Split('[');
-                        string emsgnum = emensagarr[1];
-                        string[] emsgnumarr = emsgnum.Split(']');
-                        string emsgproc = emsgnumarr[0];
+                        string processo = mensagemErro.Split('[')[1].Split(']')[0];
 
-                        emsgcorr01 = "O estado do processo no sistema de ordem de serviço não é válido. O trabalho ["
-                            + emsgproc + "] já está bloqueado pelo ASM";
+                        mensagemErro = "O estado do processo no sistema de ordem de serviço não é válido. O trabalho ["
+                            + processo + "] já está bloqueado pelo ASM";
 
-                        emsgcorr02 = "Correção: Acesse o Portal Xentry Configurações->Configs de operação->Administração do " +
+                        correcao = "Correção: Acesse o Portal Xentry Configurações->Configs de operação->Administração do " +
                                                              "Processo, Consulte a OS, encontre e execute a função \"Ativar o sistema de contrato\".";
 
                     }
                     MainForm.InvocaAtualizaConsole("ERRO\r\n", Color.Red);
-                    MainForm.InvocaAtualizaConsole(emsgcorr01 + "\r\n", Color.Red);
+                    MainForm.InvocaAtualizaConsole(mensagemErro + "\r\n", Color.Red);
                     if (log != null)
                     {
                         lock (log)
                         {
-                            log.WriteLine("===== ERRO ===== " + emsgcorr01);
+                            log.WriteLine("===== ERRO ===== " + mensagemErro);
                         }
                     }
                     // The stored text is cut to 250 characters, after the full text has already
                     // been shown on screen and written to the log.
-                    if (emsgcorr01.Length > 250) emsgcorr01 = emsgcorr01.Substring(0, 250);
+                    if (mensagemErro.Length > 250) mensagemErro = mensagemErro.Substring(0, 250);
 
                     // atualiza status tarefa
                     tarefa.Situacao = Situacao.PROCESSADO_ERRO;
@@ -216,8 +212,8 @@ namespace MonitorXentry
                     tarefa.MessageIdDms = -1;
                     tarefa.MessageTextDms = null;
                     tarefa.MessageId = Resposta.MessageId;
-                    tarefa.MessageText = emsgcorr01;
-                    tarefa.MessageTextDms = emsgcorr02;
+                    tarefa.MessageText = mensagemErro;
+                    tarefa.MessageTextDms = correcao;
 
                     requisicao = new RequisicaoFila();
                     requisicao.Origem = 'm';

@@ -116,23 +116,23 @@ namespace xentry2.dao
                 column++;
                 if (!pkgReader.IsDBNull(column))
                 {
-                    string et = pkgReader.GetString(column).Trim();
+                    string editType = pkgReader.GetString(column).Trim();
                     // The three known edit types are matched case-insensitively, so "LOCK" or
                     // "edit" are accepted. Any other text goes to Enum.Parse unchanged and
                     // case-sensitively, and it throws if no member matches.
-                    switch (et.ToLower())
+                    switch (editType.ToLower())
                     {
                         case "lock":
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), "Lock");
+                            package.EditType = EditTypeEnum.Lock;
                             break;
                         case "edit":
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), "Edit");
+                            package.EditType = EditTypeEnum.Edit;
                             break;
                         case "delete":
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), "Delete");
+                            package.EditType = EditTypeEnum.Delete;
                             break;
                         default:
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), et);
+                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), editType);
                             break;
                     }
 
@@ -441,22 +441,22 @@ namespace xentry2.dao
                 column++;
                 if (!pkgReader.IsDBNull(column))
                 {
-                    string et = pkgReader.GetString(column).Trim();
+                    string editType = pkgReader.GetString(column).Trim();
                     // The matching rules are the same as in GetPackages: three case-insensitive
                     // names, anything else parsed exactly and throwing if unknown.
-                    switch (et.ToLower())
+                    switch (editType.ToLower())
                     {
                         case "lock":
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), "Lock");
+                            package.EditType = EditTypeEnum.Lock;
                             break;
                         case "edit":
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), "Edit");
+                            package.EditType = EditTypeEnum.Edit;
                             break;
                         case "delete":
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), "Delete");
+                            package.EditType = EditTypeEnum.Delete;
                             break;
                         default:
-                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), et);
+                            package.EditType = (EditTypeEnum)Enum.Parse(typeof(EditTypeEnum), editType);
                             break;
                     }
                     package.EditTypeSpecified = true;

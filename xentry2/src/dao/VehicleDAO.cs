@@ -105,9 +105,7 @@ namespace xentry2.dao
                 sql += ", ' '";
             }
 
-            bool isSpecified = false;
-            isSpecified = vehicle.FirstRegistrationDateSpecified;
-            if (!isSpecified)
+            if (!vehicle.FirstRegistrationDateSpecified)
             {
                 sql += ", null";
             }

@@ -26,14 +26,14 @@ namespace xentry2.utils
 
                 // o WS-Security espera UTF8, porem alguns backoffices geram windows-1252, e esse caractere nao eh valido no UTF8,
                 // aqui procuramos por esses tipos de caracteres e os convertemos para UTF8
-                byte[] data2 = new byte[data.Length];
-                int ib2 = 0;
+                byte[] convertido = new byte[data.Length];
+                int tamanho = 0;
                 for (int ib = 0; ib < data.Length; ib++)
                 {
                     // An escape is "$(" + six hex digits + ")", nine bytes, decoded to three raw
                     // bytes; e.g. "$(E2809C)" becomes 0xE2 0x80 0x9C. The bound keeps ib + 8
                     // inside the array.
-                    if (ib < data.Length - 9 && data[ib] == (int)'$' && data[ib + 1] == '(' && data[ib + 8] == ')')
+                    if (ib < data.Length - 9 && data[ib] == '$' && data[ib + 1] == '(' && data[ib + 8] == ')')
                     {
                         String str = System.Text.Encoding.UTF8.GetString(data, ib + 2, 2);
                         int n1 = System.Convert.ToInt32(str, 16);
@@ -42,19 +42,19 @@ namespace xentry2.utils
                         str = System.Text.Encoding.UTF8.GetString(data, ib + 6, 2);
                         int n3 = System.Convert.ToInt32(str, 16);
 
-                        data2[ib2++] = (byte)n1;
-                        data2[ib2++] = (byte)n2;
-                        data2[ib2++] = (byte)n3;
+                        convertido[tamanho++] = (byte)n1;
+                        convertido[tamanho++] = (byte)n2;
+                        convertido[tamanho++] = (byte)n3;
                         // Together with the loop's ib++ this skips all nine bytes of the escape.
                         ib += 8; // avanca os 8 caracteres do codigo hexadecimal
                     }
                     else
-                        data2[ib2++] = data[ib];
+                        convertido[tamanho++] = data[ib];
                 }
                 // Trims to the bytes actually written so ContentLength matches the body sent.
-                data = new byte[ib2];
-                for (int ib = 0; ib < ib2; ib++)
-                    data[ib] = data2[ib];
+                data = new byte[tamanho];
+                for (int ib = 0; ib < tamanho; ib++)
+                    data[ib] = convertido[ib];
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Method = "POST";
